@@ -366,7 +366,7 @@ public class PlayerControlTrainer : MonoBehaviour
                 shot();
             }
             this.touchZoneJump = new Rect(Screen.width * 0.7f, Screen.height * 0.7f, Screen.width * 0.1f, Screen.width * 0.1f);
-            if (GUI.Button(touchZoneJump, texturaShot) && character.isGrounded)
+            if (GUI.Button(touchZoneJump, texturaJump) && character.isGrounded)
             {
                 audio.PlayOneShot(jumpAudio, 0.7f);
                 this.forceJump = true;
