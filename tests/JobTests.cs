@@ -294,6 +294,19 @@ public class JobTests : FreshStart
 	}
 
 	[Fact]
+	public void TutorialTurnsBossModeAndDeath()
+	{
+		Session trainer = new Session("trainer");
+		trainer.Run("frames", "enter GirarDerecha Untagged", "frames 35");
+		Assert.InRange(Session.Facing("Player").x, 0.99f, 1.01f);
+		Assert.Contains("reportModoBoss none", trainer.Run("enter Gate modoBoss"));
+		string printed = trainer.Run("move 2 -5 0", "frames 30");
+		Assert.Equal(1, Count(printed, "sound die"));
+		Assert.Equal("dieAnimation", Playing());
+		Assert.Equal(new Vector3(2, -5, 0), Session.Position("Player"));
+	}
+
+	[Fact]
 	public void RollTheBall()
 	{
 		Session ball = new Session("ball");
