@@ -127,6 +127,13 @@ public class Host
 		{
 			Call(behaviour, "Start");
 		}
+		foreach (GameObject gameObject in GameObject.scene)
+		{
+			if (gameObject.GetComponent(typeof (Rigidbody)) is Rigidbody body)
+			{
+				gameObject.transform.position += body.velocity * FrameTime;
+			}
+		}
 		foreach (MonoBehaviour behaviour in Behaviours())
 		{
 			Call(behaviour, "Update");
@@ -134,13 +141,6 @@ public class Host
 		foreach (MonoBehaviour behaviour in Behaviours())
 		{
 			Call(behaviour, "LateUpdate");
-		}
-		foreach (GameObject gameObject in GameObject.scene)
-		{
-			if (gameObject.GetComponent(typeof (Rigidbody)) is Rigidbody body)
-			{
-				gameObject.transform.position += body.velocity * FrameTime;
-			}
 		}
 		GUI.drawn.Clear();
 		foreach (MonoBehaviour behaviour in Behaviours())

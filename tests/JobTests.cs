@@ -313,8 +313,7 @@ public class JobTests : FreshStart
 		ball.Run("frames", "tilt 0 -1", "frames 15");
 		Vector3 position = Session.Position("Ball");
 		Assert.True(position.x > 0.5f && position.z == 0);
-		float rolled = position.x - Session.Script<Rigidbody>("Ball").velocity.x / 30;
 		Vector3 up = GameObject.Find("Ball").transform.TransformDirection(new Vector3(0, 1, 0));
-		Assert.Equal(360 * rolled / MathF.PI, MathF.Acos(up.y) * 180 / MathF.PI, 1f);
+		Assert.Equal(360 * position.x / MathF.PI, MathF.Acos(up.y) * 180 / MathF.PI, 1f);
 	}
 }
