@@ -186,6 +186,8 @@ public class Host
 					break;
 				case "touch":
 					Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(Number(words[1]), Number(words[2])) } };
+					// Unity's GUI also takes a tap as a mouse click at the same point.
+					GUI.click = new Vector2(Number(words[1]), Screen.height - Number(words[2]));
 					break;
 				case "click":
 					GUI.click = new Vector2(Number(words[1]), Number(words[2]));

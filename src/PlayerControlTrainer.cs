@@ -360,13 +360,15 @@ public class PlayerControlTrainer : MonoBehaviour
             {
                 touchWeapon3();
             }
-            if (GUI.Button(touchZoneShot, texturaShot))
+            // A tap also reaches GUI.Button as a click; checkBotones already acted on it, so only a
+            // mouse click fires here.
+            if (GUI.Button(touchZoneShot, texturaShot) && Input.touchCount == 0)
             {
                 reiniciaShot();
                 shot();
             }
             this.touchZoneJump = new Rect(Screen.width * 0.7f, Screen.height * 0.7f, Screen.width * 0.1f, Screen.width * 0.1f);
-            if (GUI.Button(touchZoneJump, texturaJump) && character.isGrounded)
+            if (GUI.Button(touchZoneJump, texturaJump) && Input.touchCount == 0 && character.isGrounded)
             {
                 audio.PlayOneShot(jumpAudio, 0.7f);
                 this.forceJump = true;

@@ -277,7 +277,9 @@ public class PlayerRelativeControl : MonoBehaviour
 		{
 			touchWeapon3();
 		}
-		if (GUI.Button(touchZoneShot, texturaShot))
+		// A tap also reaches GUI.Button as a click; checkBotones already acted on it, so only a
+		// mouse click fires here.
+		if (GUI.Button(touchZoneShot, texturaShot) && Input.touchCount == 0)
 		{
 			// The timer resets before firing, so the shot animation and the no-energy label both
 			// restart from zero.
@@ -285,7 +287,7 @@ public class PlayerRelativeControl : MonoBehaviour
 			shot();
 		}
 		touchZoneJump = new Rect(Screen.width * 0.7f, Screen.height * 0.7f, Screen.width * 0.1f, Screen.width * 0.1f);
-		if (GUI.Button(touchZoneJump, texturaJump))
+		if (GUI.Button(touchZoneJump, texturaJump) && Input.touchCount == 0)
 		{
 			if (character.isGrounded)
 			{

@@ -140,6 +140,7 @@ public class JobTests : FreshStart
 		Assert.InRange(Vector3.Distance(stop, Session.Position("markTarget2(Clone)")), 9.5f, 10f);
 		Assert.InRange(Session.Facing("markTarget2(Clone)").z, -1.01f, -0.99f);
 		Assert.InRange(Session.Facing("Player").z, 0.99f, 1.01f);
+		Assert.Equal(1, Count(game.Run("touch 950 150", "frames"), "sound jumpAudio"));
 		game = new Session("game");
 		game.Run("send HUD setBossDie true", "frames 10");
 		Assert.Equal(new Vector3(2, 0, 0), Session.Position("Player"));
@@ -291,6 +292,8 @@ public class JobTests : FreshStart
 		Assert.Contains("button (896.0, 504.0, 128.0, 128.0) texturaJump", screen);
 		Assert.Contains("sound jumpAudio", screen);
 		Assert.True(Session.Position("Player").y > 0);
+		trainer.Run("touch 1100 150", "frames");
+		Assert.Equal(2, GameObject.scene.Count(bullet => bullet.name == "bulletPrefab(Clone)"));
 	}
 
 	[Fact]
