@@ -774,11 +774,11 @@ public class PlayerControlTrainer : MonoBehaviour
     /// <summary>
     /// Only one clip is chosen per frame. Death wins and is started only once. The shot clip plays
     /// for the same 1.5 s window after a shot, and only while weapon 0 energy remains. Running is
-    /// the default.
+    /// the default. With animations turned off in Awake, nothing plays.
     /// </summary>
     public virtual void animaPlayer(Vector3 movement)
     {
-        if (dieAnimationExecuted)
+        if (dieAnimationExecuted || !_animation)
         {
             return;
         }

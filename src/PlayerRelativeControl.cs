@@ -650,8 +650,9 @@ public class PlayerRelativeControl : MonoBehaviour
 	
 	public virtual void animaPlayer(Vector3 movement)
 	{
-		// The death crossfade runs only once and leaves the last clip playing.
-		if (dieAnimationExecuted)
+		// The death crossfade runs only once and leaves the last clip playing. With animations
+		// turned off in Awake, nothing plays.
+		if (dieAnimationExecuted || !_animation)
 		{
 			return;
 		}

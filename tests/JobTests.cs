@@ -22,6 +22,8 @@ public class JobTests : FreshStart
 	public void RunAndSteer()
 	{
 		Session game = new Session("game");
+		Session.Script<P>("Player").runAnimation = null;
+		Session.Script<P>("Player").Awake();
 		game.Run("frames 30");
 		Assert.InRange(Session.Position("Player").z, 3.9f, 4.1f);
 		game.Run("stick 0.5 0", "frames 30");
@@ -282,6 +284,8 @@ public class JobTests : FreshStart
 	public void TutorialControls()
 	{
 		Session trainer = new Session("trainer");
+		Session.Script<PlayerControlTrainer>("Player").shotAnimation = null;
+		Session.Script<PlayerControlTrainer>("Player").Awake();
 		trainer.Run("frames", "stick 1 0", "frames 30");
 		Assert.InRange(Session.Position("Player").x, 2.9f, 3.1f);
 		Assert.Equal(0, Session.Position("Player").z);
