@@ -269,6 +269,7 @@ public class Barras : MonoBehaviour {
 		// Static counters outlive scene loads, so they are reset here when the scene starts.
 		ROBOTS_KILLED = 0;
 		JS_MODO_BOSS = false;
+		JS_BOSS_DIE = false;
 		// Read before the win window writes the same key, so the new weapon message appears only
 		// when this level had not been completed before.
 		tengoArma = PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(("level"), JS_NIVEL), "Complete"));

@@ -144,8 +144,10 @@ public class JobTests : FreshStart
 		Assert.InRange(Session.Facing("Player").z, 0.99f, 1.01f);
 		Assert.Equal(1, Count(game.Run("touch 950 150", "frames"), "sound jumpAudio"));
 		game = new Session("game");
-		game.Run("send HUD setBossDie true", "frames 10");
-		Assert.Equal(new Vector3(2, 0, 0), Session.Position("Player"));
+		game.Run("frames", "send HUD setBossDie true");
+		stop = Session.Position("Player");
+		game.Run("frames 10");
+		Assert.Equal(stop, Session.Position("Player"));
 	}
 
 	[Fact]
@@ -232,6 +234,7 @@ public class JobTests : FreshStart
 		Assert.DoesNotContain("Level Menu", screen);
 		Assert.Contains("LoadLevel 3", game.Run("frames 61", "click 640 390", "frames"));
 		game = new Session("game");
+		Assert.DoesNotContain("Level Complete", game.Run("frames", "show"));
 		screen = game.Run("send HUD setMultiplayer true", "frames", "send HUD setBossDie true", "frames 90", "show");
 		Assert.Contains("<size=20>Level Complete</size>", screen);
 		Assert.DoesNotContain("You got a new Weapon", screen);
