@@ -309,10 +309,12 @@ public class PlayerControlTrainer : MonoBehaviour
         if (!texturaShot)
         {
             Debug.LogError("texturaShot not found");
+            GUI.backgroundColor = colTemp;
         }
         else if (!texturaJump)
         {
             Debug.LogError("texturaJump not found");
+            GUI.backgroundColor = colTemp;
         }
         else
         {
@@ -454,8 +456,8 @@ public class PlayerControlTrainer : MonoBehaviour
         vida = vidaMaxima;
         energia = energiaMaxima;
         energia1 = energia1Maxima;
-        energia2 = energia1Maxima;
-        energia3 = energia1Maxima;
+        energia2 = energia2Maxima;
+        energia3 = energia3Maxima;
         w0Enabled = true;
         w1Enabled = true;
         w2Enabled = true;
@@ -939,7 +941,7 @@ public class PlayerControlTrainer : MonoBehaviour
 
     public virtual void increaseEnergy1()
     {
-        if (energia1 + 30 >= energia1Maxima)
+        if (energia1 + 20 >= energia1Maxima)
         {
             energia1 = energia1Maxima;
         }
@@ -951,7 +953,7 @@ public class PlayerControlTrainer : MonoBehaviour
 
     public virtual void increaseEnergy2()
     {
-        if (energia2 + 30 >= energia2Maxima)
+        if (energia2 + 20 >= energia2Maxima)
         {
             energia2 = energia2Maxima;
         }
@@ -963,7 +965,7 @@ public class PlayerControlTrainer : MonoBehaviour
 
     public virtual void increaseEnergy3()
     {
-        if (energia3 + 30 >= energia3Maxima)
+        if (energia3 + 20 >= energia3Maxima)
         {
             energia3 = energia3Maxima;
         }

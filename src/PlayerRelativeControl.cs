@@ -219,16 +219,18 @@ public class PlayerRelativeControl : MonoBehaviour
 	{
 		Color oldColor = GUI.backgroundColor;
 		// A clear background leaves only the button textures visible. The old colour is put back
-		// at the end of the method.
+		// before the method returns.
 		GUI.backgroundColor = Color.clear;
 		if (!texturaShot)
 		{
 			Debug.LogError("texturaShot not found");
+			GUI.backgroundColor = oldColor;
 			return;
 		}
 		if (!texturaJump)
 		{
 			Debug.LogError("texturaJump not found");
+			GUI.backgroundColor = oldColor;
 			return;
 		}
 		drawNoEnergyByWeapon();
@@ -335,8 +337,8 @@ public class PlayerRelativeControl : MonoBehaviour
 		PlayerRelativeControl.vida = vidaMaxima;
 		PlayerRelativeControl.energia = energiaMaxima;
 		PlayerRelativeControl.energia1 = energia1Maxima;
-		PlayerRelativeControl.energia2 = energia1Maxima;
-		PlayerRelativeControl.energia3 = energia1Maxima;
+		PlayerRelativeControl.energia2 = energia2Maxima;
+		PlayerRelativeControl.energia3 = energia3Maxima;
 		w0Enabled = true;
 		// A weapon unlocks only when its PlayerPrefs string is exactly "1". A missing key leaves
 		// it locked.
@@ -804,7 +806,7 @@ public class PlayerRelativeControl : MonoBehaviour
 	
 	public virtual void increaseEnergy1()
 	{
-		if (!(energia1 + 30f >= energia1Maxima))
+		if (!(energia1 + 20f >= energia1Maxima))
 		{
 			PlayerRelativeControl.energia1 += 20f;
 		}
@@ -816,7 +818,7 @@ public class PlayerRelativeControl : MonoBehaviour
 	
 	public virtual void increaseEnergy2()
 	{
-		if (!(energia2 + 30f >= energia2Maxima))
+		if (!(energia2 + 20f >= energia2Maxima))
 		{
 			PlayerRelativeControl.energia2 += 20f;
 		}
@@ -828,7 +830,7 @@ public class PlayerRelativeControl : MonoBehaviour
 	
 	public virtual void increaseEnergy3()
 	{
-		if (!(energia3 + 30f >= energia3Maxima))
+		if (!(energia3 + 20f >= energia3Maxima))
 		{
 			PlayerRelativeControl.energia3 += 20f;
 		}

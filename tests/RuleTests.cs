@@ -62,7 +62,7 @@ public class RuleTests : FreshStart
 		Assert.Equal(new[] { 30f, 20, 20, 20 }, new[] { P.energia, P.energia1, P.energia2, P.energia3 });
 		P.energia = P.energia1 = P.energia2 = P.energia3 = 75;
 		player.OnTriggerEnter(Trigger("item1"));
-		Assert.Equal(new[] { 100f, 100, 100, 100 }, new[] { P.energia, P.energia1, P.energia2, P.energia3 });
+		Assert.Equal(new[] { 100f, 95, 95, 95 }, new[] { P.energia, P.energia1, P.energia2, P.energia3 });
 	}
 
 	[Fact]
