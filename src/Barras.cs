@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable()]
 public class Barras : MonoBehaviour {
@@ -81,7 +80,7 @@ public class Barras : MonoBehaviour {
 			
 			GUI.DrawTexture(this.rectBarra4, texturaBarra4, ScaleMode.StretchToFill, true, 10.0f);
 			
-			GUI.Label(new Rect(Screen.width * this.totalWidth + 20, Screen.height * 0.010f, 100, 25), RuntimeServices.op_Addition(RuntimeServices.op_Addition((("<size=18>Hits: <color=RED>")), ROBOTS_KILLED), "</color></size>"));
+			GUI.Label(new Rect(Screen.width * this.totalWidth + 20, Screen.height * 0.010f, 100, 25), "<size=18>Hits: <color=RED>" + ROBOTS_KILLED + "</color></size>");
 			
 			if (JS_MODO_AVENTURA) {
 				float pctWaveLine = 0.549f;
@@ -125,7 +124,7 @@ public class Barras : MonoBehaviour {
 		if (JS_BOSS_DIE) {
 			// Written on every GUI pass while the boss is dead; the key is built from the level
 			// number, e.g. level 4 gives "level4Complete".
-			PlayerPrefs.SetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(("level"), JS_NIVEL), "Complete"), "1");
+			PlayerPrefs.SetString("level" + JS_NIVEL + "Complete", "1");
 			GUI.Window(0, new Rect(Screen.width * 0.2f, Screen.height * 0.2f, Screen.width * 0.6f, Screen.height * 0.6f), drawWinWindow, "<size=20>Level Complete</size>");
 		}
 		
@@ -163,7 +162,7 @@ public class Barras : MonoBehaviour {
 		float width = Screen.width * .6f;
 		float height = Screen.height * .6f;
 		
-		GUI.Label(new Rect(width * 0.5f - ((width * 0.2f) / 2), height * .2f, width * .6f, height * .3f), RuntimeServices.op_Addition(RuntimeServices.op_Addition((("<color=WHITE><size=40>Hits: </size></color> <color=Blue><size=40>")), ROBOTS_KILLED), "</size></color>"));
+		GUI.Label(new Rect(width * 0.5f - ((width * 0.2f) / 2), height * .2f, width * .6f, height * .3f), "<color=WHITE><size=40>Hits: </size></color> <color=Blue><size=40>" + ROBOTS_KILLED + "</size></color>");
 		// tengoArma holds the value read at Start, not the "1" written on victory, so a first
 		// completion still shows the message.
 		if (tengoArma != "1") {
@@ -193,7 +192,7 @@ public class Barras : MonoBehaviour {
 		float width = Screen.width * .6f;
 		float height = Screen.height * .6f;
 		
-		GUI.Label(new Rect(width * 0.5f - ((width * 0.2f) / 2), height * .2f, width * .6f, height * .3f), RuntimeServices.op_Addition(RuntimeServices.op_Addition((("<color=WHITE><size=40>Hits: </size></color> <color=Blue><size=40>")), ROBOTS_KILLED), "</size></color>"));
+		GUI.Label(new Rect(width * 0.5f - ((width * 0.2f) / 2), height * .2f, width * .6f, height * .3f), "<color=WHITE><size=40>Hits: </size></color> <color=Blue><size=40>" + ROBOTS_KILLED + "</size></color>");
 		
 		if (aTimeRetry == 0) {
 			aTimeRetry = Time.time;
@@ -272,7 +271,7 @@ public class Barras : MonoBehaviour {
 		JS_BOSS_DIE = false;
 		// Read before the win window writes the same key, so the new weapon message appears only
 		// when this level had not been completed before.
-		tengoArma = PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(("level"), JS_NIVEL), "Complete"));
+		tengoArma = PlayerPrefs.GetString("level" + JS_NIVEL + "Complete");
 		
 	}
 	

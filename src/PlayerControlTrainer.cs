@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [System.Serializable]
 [RequireComponent(typeof(AudioSource))]
@@ -141,7 +140,7 @@ public class PlayerControlTrainer : MonoBehaviour
     [NonSerialized]
     public static float energia3 = 100f;
 
-    private object forceJump;
+    private bool forceJump;
 
     private Animation _animation;
 
@@ -151,9 +150,9 @@ public class PlayerControlTrainer : MonoBehaviour
 
     private bool dieAnimationExecuted;
 
-    private object markRotateDerecha;
+    private bool markRotateDerecha;
 
-    private object markRotateIzquierda;
+    private bool markRotateIzquierda;
 
     private float rotateAngle;
 
@@ -514,7 +513,7 @@ public class PlayerControlTrainer : MonoBehaviour
             // A double tap on the rotate stick or a pending jump button press starts a jump. Only
             // the grounded branch clears forceJump, so a press made in the air is still waiting on
             // landing.
-            if (rotateJoystick.tapCount == 2 || global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(forceJump, true))
+            if (rotateJoystick.tapCount == 2 || forceJump)
             {
                 forceJump = false;
                 // Starts from the controller's current velocity so horizontal momentum carries
@@ -1045,7 +1044,7 @@ public class PlayerControlTrainer : MonoBehaviour
     /// </summary>
     public virtual void rotarPlayer()
     {
-        if (global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(markRotateDerecha, true))
+        if (markRotateDerecha)
         {
             if (!(countRotate >= 90))
             {
@@ -1057,7 +1056,7 @@ public class PlayerControlTrainer : MonoBehaviour
                 markRotateDerecha = false;
             }
         }
-        if (global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(markRotateIzquierda, true))
+        if (markRotateIzquierda)
         {
             if (!(countRotate >= 90))
             {

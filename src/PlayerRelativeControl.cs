@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -56,12 +55,12 @@ public class PlayerRelativeControl : MonoBehaviour
 	private bool w1Enabled;
 	private bool w2Enabled;
 	private bool w3Enabled;
-	private object forceJump;
+	private bool forceJump;
 	private Animation _animation;
 	private float timeShot = 1.5f;
 	private float countTimeShot = 2.0f;
-	private object markRotateDerecha;
-	private object markRotateIzquierda;
+	private bool markRotateDerecha;
+	private bool markRotateIzquierda;
 	private float rotateAngle;
 	private float countRotate;
 	[NonSerialized]
@@ -384,9 +383,8 @@ public class PlayerRelativeControl : MonoBehaviour
 		}
 		if (character.isGrounded)
 		{
-			// A double tap on the rotate joystick or the jump button triggers a jump. forceJump is
-			// a boxed object that starts null, which compares unequal to true.
-			if ((rotateJoystick.tapCount == 2) || RuntimeServices.EqualityOperator(forceJump, true))
+			// A double tap on the rotate joystick or the jump button triggers a jump.
+			if (rotateJoystick.tapCount == 2 || forceJump)
 			{
 				forceJump = false;
 				velocity = character.velocity;
@@ -888,7 +886,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		}
 		if (other.tag == "modoBoss")
 		{
-			Debug.Log(RuntimeServices.op_Addition("Agregar el BOSS ", Barras.JS_NIVEL));
+			Debug.Log("Agregar el BOSS " + Barras.JS_NIVEL);
 			// The target is created first so that reportModoBoss receives the new instance. A
 			// JS_NIVEL outside 1 to 3 creates none.
 			iniciaMarkTarget();
@@ -905,7 +903,7 @@ public class PlayerRelativeControl : MonoBehaviour
 	/// </summary>
 	public virtual void rotarPlayer()
 	{
-		if (RuntimeServices.EqualityOperator(markRotateDerecha, true))
+		if (markRotateDerecha)
 		{
 			if (!(countRotate >= 90f))
 			{
@@ -917,7 +915,7 @@ public class PlayerRelativeControl : MonoBehaviour
 				markRotateDerecha = false;
 			}
 		}
-		if (RuntimeServices.EqualityOperator(markRotateIzquierda, true))
+		if (markRotateIzquierda)
 		{
 			if (!(countRotate >= 90f))
 			{
