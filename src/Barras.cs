@@ -19,21 +19,21 @@ public class Barras : MonoBehaviour {
 	 *  Variables globales del juego
 	 */
 	[NonSerialized()]
-	public static new int ROBOTS_KILLED;
+	public static int ROBOTS_KILLED;
 	[NonSerialized()]
-	public static new bool JS_MULTIPLAYER;
+	public static bool JS_MULTIPLAYER;
 	[NonSerialized()]
-	public static new bool JS_MODO_AVENTURA;
+	public static bool JS_MODO_AVENTURA;
 	[NonSerialized()]
-	public static new bool JS_MODO_BOSS;
+	public static bool JS_MODO_BOSS;
 	[NonSerialized()]
-	public static new int JS_NIVEL;
+	public static int JS_NIVEL;
 	[NonSerialized()]
-	public static new int JS_PIEZAS_TO_BOSS;
+	public static int JS_PIEZAS_TO_BOSS;
 	[NonSerialized()]
-	public static new int JS_NUMERO_ACTUAL_PIEZA;
+	public static int JS_NUMERO_ACTUAL_PIEZA;
 	[NonSerialized()]
-	public static new bool JS_BOSS_DIE;
+	public static bool JS_BOSS_DIE;
 	
 	/// <summary>
 	/// Draws the bars, hit counter, adventure progress and the end windows on every GUI pass.
@@ -61,11 +61,11 @@ public class Barras : MonoBehaviour {
 		} else {
 			this.rectBarra1 = new Rect(Screen.width * 0.010f, Screen.height * 0.010f, Screen.width * this.totalWidth, Screen.height * 0.015f);
 			
-			GUI.DrawTexture(this.rectBarra1, texturaBarra1, ScaleMode.StretchToFill, true, 10.0f);;
+			GUI.DrawTexture(this.rectBarra1, texturaBarra1, ScaleMode.StretchToFill, true, 10.0f);
 			
 			// The bar over the health background grows as health falls, e.g. 30 percent health
 			// covers 70 percent of the bar.
-			float pctAdjustedWidth5 = (((100 - PlayerRelativeControl.getPctVida())) * this.totalWidth / 100.0f);
+			float pctAdjustedWidth5 = (100 - PlayerRelativeControl.getPctVida()) * this.totalWidth / 100.0f;
 			this.rectBarra2 = new Rect(Screen.width * 0.010f, Screen.height * 0.010f, Screen.width * pctAdjustedWidth5, Screen.height * 0.015f);
 			
 			GUI.DrawTexture(this.rectBarra2, texturaBarra2, ScaleMode.StretchToFill, true, 10.0f);
@@ -75,7 +75,7 @@ public class Barras : MonoBehaviour {
 			GUI.DrawTexture(this.rectBarra3, texturaBarra3, ScaleMode.StretchToFill, true, 10.0f);
 			
 			// Energy fills its bar directly, e.g. 50 percent energy fills half of totalWidth.
-			float pctAdjustedWidth6 = (((PlayerRelativeControl.getPctEnergyByWeapon())) * this.totalWidth / 100.0f);
+			float pctAdjustedWidth6 = PlayerRelativeControl.getPctEnergyByWeapon() * this.totalWidth / 100.0f;
 			this.rectBarra4 = new Rect(Screen.width * 0.010f, Screen.height * 0.030f, Screen.width * pctAdjustedWidth6, Screen.height * 0.015f);
 			
 			GUI.DrawTexture(this.rectBarra4, texturaBarra4, ScaleMode.StretchToFill, true, 10.0f);
@@ -145,7 +145,7 @@ public class Barras : MonoBehaviour {
 				
 				// The death is reported once, tiempoDead seconds after it first showed, and never
 				// again for this instance because reportDead stays true.
-				if ((((Time.time - aTimeDead) >= tiempoDead))) {
+				if (Time.time - aTimeDead >= tiempoDead) {
 					reportDead = true;
 					GameObject mapController = GameObject.Find("_MapController");
 					// Fails if no object named "_MapController" exists in the scene, since Find
@@ -175,7 +175,7 @@ public class Barras : MonoBehaviour {
 			aTimeRetry = Time.time;
 		}
 		
-		if ((((!JS_MULTIPLAYER && ((Time.time - aTimeRetry) >= timeRetry))))) {
+		if (!JS_MULTIPLAYER && Time.time - aTimeRetry >= timeRetry) {
 			if (GUI.Button(new Rect(width * 0.5f - ((width * 0.3f) / 2), height * 0.5f, width * 0.3f, height * 0.15f), "<size=20>Level Menu</size>")) {
 				Application.LoadLevel(3);
 			}
@@ -198,7 +198,7 @@ public class Barras : MonoBehaviour {
 			aTimeRetry = Time.time;
 		}
 		
-		if ((((!JS_MULTIPLAYER && ((Time.time - aTimeRetry) >= timeRetry))))) {
+		if (!JS_MULTIPLAYER && Time.time - aTimeRetry >= timeRetry) {
 			if (GUI.Button(new Rect(width * 0.5f - ((width * 0.3f) / 2), height * 0.5f, width * 0.3f, height * 0.15f), "<size=20>Retry</size>")) {
 				Application.LoadLevel(2);
 			}

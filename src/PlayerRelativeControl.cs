@@ -307,7 +307,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		thisTransform = (Transform) GetComponent(typeof (Transform));
 		character = (CharacterController) GetComponent(typeof (CharacterController));
 		GameObject spawn = GameObject.Find("PlayerSpawn");
-		if ((bool) spawn)
+		if (spawn)
 		{
 			thisTransform.position = spawn.transform.position;
 		}
@@ -440,7 +440,7 @@ public class PlayerRelativeControl : MonoBehaviour
 	{
 		// Both the player and the target face each other at y 0.5, so neither tilts. Without a
 		// target instance the method returns true.
-		if (Barras.JS_MODO_BOSS && (bool) markTargetInstance)
+		if (Barras.JS_MODO_BOSS && markTargetInstance)
 		{
 			thisTransform.LookAt(new Vector3(markTargetInstance.transform.position.x, 0.5f, markTargetInstance.transform.position.z));
 			markTargetInstance.transform.LookAt(new Vector3(thisTransform.position.x, 0.5f, thisTransform.position.z));
@@ -562,7 +562,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		}
 		// Picks 0, 1 or 2. Variant 0 keeps the prefab's scale.
 		int variant = UnityEngine.Random.Range(0, 3);
-		GameObject bullet = (GameObject) Instantiate(bulletPrefab, ((Transform) shotMark.transform).position, ((Transform) shotMark.transform).rotation);
+		GameObject bullet = (GameObject) Instantiate(bulletPrefab, shotMark.transform.position, shotMark.transform.rotation);
 		if (variant == 1)
 		{
 			bullet.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
@@ -581,7 +581,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		{
 			return;
 		}
-		Instantiate(bullet1Prefab, ((Transform) shotMark.transform).position, ((Transform) shotMark.transform).rotation);
+		Instantiate(bullet1Prefab, shotMark.transform.position, shotMark.transform.rotation);
 		restaEnergia1(takeEnergy1Damage);
 	}
 	
@@ -591,7 +591,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		{
 			return;
 		}
-		Instantiate(bullet2Prefab, ((Transform) shotMark.transform).position, ((Transform) shotMark.transform).rotation);
+		Instantiate(bullet2Prefab, shotMark.transform.position, shotMark.transform.rotation);
 		restaEnergia2(takeEnergy2Damage);
 	}
 	
@@ -601,7 +601,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		{
 			return;
 		}
-		Instantiate(bullet3Prefab, ((Transform) shotMark.transform).position, ((Transform) shotMark.transform).rotation);
+		Instantiate(bullet3Prefab, shotMark.transform.position, shotMark.transform.rotation);
 		restaEnergia3(takeEnergy3Damage);
 	}
 	
@@ -843,7 +843,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		if (other.tag == "enemyBullet")
 		{
 			takeEnemyDamage(takeDamage);
-			Destroy(((Component) other).gameObject);
+			Destroy(other.gameObject);
 		}
 		if (other.tag == "item1")
 		{
@@ -852,7 +852,7 @@ public class PlayerRelativeControl : MonoBehaviour
 			increaseEnergy2();
 			increaseEnergy3();
 			((AudioSource) GetComponent(typeof (AudioSource))).PlayOneShot(item1Audio, 0.7f);
-			Destroy(((Component) other).gameObject);
+			Destroy(other.gameObject);
 		}
 		if (other.tag == "corazon")
 		{
@@ -866,7 +866,7 @@ public class PlayerRelativeControl : MonoBehaviour
 				PlayerRelativeControl.vida = vidaMaxima;
 			}
 			((AudioSource) GetComponent(typeof (AudioSource))).PlayOneShot(item2Audio, 0.7f);
-			Destroy(((Component) other).gameObject);
+			Destroy(other.gameObject);
 		}
 		if (other.name == "GirarDerecha")
 		{
