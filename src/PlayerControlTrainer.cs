@@ -1046,7 +1046,7 @@ public class PlayerControlTrainer : MonoBehaviour
     {
         if (markRotateDerecha)
         {
-            if (!(countRotate >= 90))
+            if (!(countRotate >= rotateAngle))
             {
                 countRotate += 3;
                 transform.Rotate(new Vector3(0, 3, 0));
@@ -1058,7 +1058,7 @@ public class PlayerControlTrainer : MonoBehaviour
         }
         if (markRotateIzquierda)
         {
-            if (!(countRotate >= 90))
+            if (!(countRotate >= rotateAngle))
             {
                 countRotate += 3;
                 transform.Rotate(new Vector3(0, -3, 0));

@@ -905,7 +905,7 @@ public class PlayerRelativeControl : MonoBehaviour
 	{
 		if (markRotateDerecha)
 		{
-			if (!(countRotate >= 90f))
+			if (!(countRotate >= rotateAngle))
 			{
 				countRotate += 3f;
 				transform.Rotate(new Vector3(0, 3f, 0));
@@ -917,7 +917,7 @@ public class PlayerRelativeControl : MonoBehaviour
 		}
 		if (markRotateIzquierda)
 		{
-			if (!(countRotate >= 90f))
+			if (!(countRotate >= rotateAngle))
 			{
 				countRotate += 3f;
 				transform.Rotate(new Vector3(0, -3f, 0));
