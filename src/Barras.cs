@@ -65,8 +65,8 @@ public class Barras : MonoBehaviour {
 			
 			// The bar over the health background grows as health falls, e.g. 30 percent health
 			// covers 70 percent of the bar.
-			float pctAdjustedWidth5 = (100 - PlayerRelativeControl.getPctVida()) * this.totalWidth / 100.0f;
-			this.rectBarra2 = new Rect(Screen.width * 0.010f, Screen.height * 0.010f, Screen.width * pctAdjustedWidth5, Screen.height * 0.015f);
+			float pctAdjustedWidthVida = (100 - PlayerRelativeControl.getPctVida()) * this.totalWidth / 100.0f;
+			this.rectBarra2 = new Rect(Screen.width * 0.010f, Screen.height * 0.010f, Screen.width * pctAdjustedWidthVida, Screen.height * 0.015f);
 			
 			GUI.DrawTexture(this.rectBarra2, texturaBarra2, ScaleMode.StretchToFill, true, 10.0f);
 			
@@ -75,8 +75,8 @@ public class Barras : MonoBehaviour {
 			GUI.DrawTexture(this.rectBarra3, texturaBarra3, ScaleMode.StretchToFill, true, 10.0f);
 			
 			// Energy fills its bar directly, e.g. 50 percent energy fills half of totalWidth.
-			float pctAdjustedWidth6 = PlayerRelativeControl.getPctEnergyByWeapon() * this.totalWidth / 100.0f;
-			this.rectBarra4 = new Rect(Screen.width * 0.010f, Screen.height * 0.030f, Screen.width * pctAdjustedWidth6, Screen.height * 0.015f);
+			float pctAdjustedWidthEnergia = PlayerRelativeControl.getPctEnergyByWeapon() * this.totalWidth / 100.0f;
+			this.rectBarra4 = new Rect(Screen.width * 0.010f, Screen.height * 0.030f, Screen.width * pctAdjustedWidthEnergia, Screen.height * 0.015f);
 			
 			GUI.DrawTexture(this.rectBarra4, texturaBarra4, ScaleMode.StretchToFill, true, 10.0f);
 			

@@ -395,18 +395,18 @@ public class PlayerControlTrainer : MonoBehaviour
             // The bars use fixed tutorial values. Both backgrounds are 10% of screen width. The
             // fills are 20% of that for the top bar (0.02 of the width) and 60% for the lower one
             // (0.06).
-            float tempVidaBarra1 = 0.1f;
-            Rect rectBarra1 = new Rect(Screen.width * 0.01f, Screen.height * 0.01f, Screen.width * tempVidaBarra1, Screen.height * 0.015f);
+            float totalWidth = 0.1f;
+            Rect rectBarra1 = new Rect(Screen.width * 0.01f, Screen.height * 0.01f, Screen.width * totalWidth, Screen.height * 0.015f);
             GUI.DrawTexture(rectBarra1, texturaBarra1, ScaleMode.StretchToFill, true, 10);
-            float tempVidaBarra2 = 20.0f * (tempVidaBarra1) / 100;
-            Rect rectBarra2 = new Rect(Screen.width * 0.01f, Screen.height * 0.01f, Screen.width * tempVidaBarra2, Screen.height * 0.015f);
+            float pctAdjustedWidthVida = 20.0f * totalWidth / 100;
+            Rect rectBarra2 = new Rect(Screen.width * 0.01f, Screen.height * 0.01f, Screen.width * pctAdjustedWidthVida, Screen.height * 0.015f);
             GUI.DrawTexture(rectBarra2, texturaBarra2, ScaleMode.StretchToFill, true, 10);
-            Rect rectBarra3 = new Rect(Screen.width * 0.01f, Screen.height * 0.03f, Screen.width * tempVidaBarra1, Screen.height * 0.015f);
+            Rect rectBarra3 = new Rect(Screen.width * 0.01f, Screen.height * 0.03f, Screen.width * totalWidth, Screen.height * 0.015f);
             GUI.DrawTexture(rectBarra3, texturaBarra3, ScaleMode.StretchToFill, true, 10);
-            float tempVidaBarra4 = 60.0f * (tempVidaBarra1) / 100;
-            Rect rectBarra4 = new Rect(Screen.width * 0.01f, Screen.height * 0.03f, Screen.width * tempVidaBarra4, Screen.height * 0.015f);
+            float pctAdjustedWidthEnergia = 60.0f * totalWidth / 100;
+            Rect rectBarra4 = new Rect(Screen.width * 0.01f, Screen.height * 0.03f, Screen.width * pctAdjustedWidthEnergia, Screen.height * 0.015f);
             GUI.DrawTexture(rectBarra4, texturaBarra4, ScaleMode.StretchToFill, true, 10);
-            GUI.Label(new Rect(Screen.width * tempVidaBarra1 + 20, Screen.height * 0.01f, 100, 25), "<size=18>Hits: <color=RED>" + 1 + "</color></size>");
+            GUI.Label(new Rect(Screen.width * totalWidth + 20, Screen.height * 0.01f, 100, 25), "<size=18>Hits: <color=RED>" + 1 + "</color></size>");
         }
     }
 
@@ -417,10 +417,10 @@ public class PlayerControlTrainer : MonoBehaviour
         WEAPON_NUMBER = 0;
         thisTransform = (Transform)GetComponent(typeof(Transform));
         character = (CharacterController)GetComponent(typeof(CharacterController));
-        GameObject go = GameObject.Find("PlayerSpawn");
-        if (go)
+        GameObject spawn = GameObject.Find("PlayerSpawn");
+        if (spawn)
         {
-            thisTransform.position = go.transform.position;
+            thisTransform.position = spawn.transform.position;
         }
         iniciaPlayer();
     }
@@ -480,20 +480,20 @@ public class PlayerControlTrainer : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        float h = 0;
+        float forward = 0;
         // The joystick X axis is turned into world space through the player's facing. The Y
         // component is dropped and the vector normalized so only the direction is kept; the speed
         // is applied below.
-        Vector3 movement = thisTransform.TransformDirection(new Vector3(moveJoystick.position.x, 0, h));
+        Vector3 movement = thisTransform.TransformDirection(new Vector3(moveJoystick.position.x, 0, forward));
         movement.y = 0;
         movement.Normalize();
         Vector3 cameraPosition = Vector3.zero;
         // botones
         checkBotones();
-        Vector2 absJoyPos = new Vector2(Mathf.Abs(moveJoystick.position.x), Mathf.Abs(h));
+        Vector2 absJoyPos = new Vector2(Mathf.Abs(moveJoystick.position.x), Mathf.Abs(forward));
         if (!(absJoyPos.y <= absJoyPos.x))
         {
-            if (h > 0)
+            if (forward > 0)
             {
                 movement = movement * forwardSpeed * absJoyPos.y;
                 cameraPosition.z = moveJoystick.position.y * 0.75f * -1;
@@ -665,12 +665,12 @@ public class PlayerControlTrainer : MonoBehaviour
         if (playerIsDie() && dieAudio)
         {
             dieAudio = false;
-            int ul = UnityEngine.Random.Range(0, 2);
-            if (ul == 0)
+            int dieSound = UnityEngine.Random.Range(0, 2);
+            if (dieSound == 0)
             {
                 audio.PlayOneShot(die1Audio, 1);
             }
-            if (ul == 1)
+            if (dieSound == 1)
             {
                 audio.PlayOneShot(die2Audio, 1);
             }
@@ -685,16 +685,16 @@ public class PlayerControlTrainer : MonoBehaviour
         }
         // Range(0, 3) gives 0, 1 or 2. A 0 keeps the prefab's own scale, 1 makes a small round
         // shot, and 2 makes a larger, stretched shot with its colour changed.
-        int ul = UnityEngine.Random.Range(0, 3);
-        GameObject ins = (GameObject)Instantiate(bulletPrefab, shotMark.transform.position, shotMark.transform.rotation);
-        if (ul == 1)
+        int variant = UnityEngine.Random.Range(0, 3);
+        GameObject bullet = (GameObject)Instantiate(bulletPrefab, shotMark.transform.position, shotMark.transform.rotation);
+        if (variant == 1)
         {
-            ins.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+            bullet.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         }
-        if (ul == 2)
+        if (variant == 2)
         {
-            ins.transform.localScale = new Vector3(0.15f, 0.15f, 0.2f);
-            ins.renderer.material.color = new Color(255, 0, 0);
+            bullet.transform.localScale = new Vector3(0.15f, 0.15f, 0.2f);
+            bullet.renderer.material.color = new Color(255, 0, 0);
         }
     }
 
@@ -1029,10 +1029,10 @@ public class PlayerControlTrainer : MonoBehaviour
             // Setting boss mode makes rotationByTarget lock facing onto the new target from the
             // next Update.
             Barras.JS_MODO_BOSS = true;
-            GameObject go = GameObject.Find("_MapController");
+            GameObject mapController = GameObject.Find("_MapController");
             // Passes the new target to the map controller. GameObject.Find returns null if
             // _MapController is absent, so the scene must contain it.
-            go.SendMessage("reportModoBoss", markTargetInstance);
+            mapController.SendMessage("reportModoBoss", markTargetInstance);
             Destroy(other);
         }
     }

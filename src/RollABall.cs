@@ -32,11 +32,11 @@ public class RollABall : MonoBehaviour
 	
 	public virtual void LateUpdate()
 	{
-		Vector3 a = transform.position - previousPosition;
+		Vector3 movement = transform.position - previousPosition;
 		// Rolling axis perpendicular to horizontal travel. With circ 3.14, moving 3.14 units gives
 		// 360 degrees.
-		a = new Vector3(a.z, 0, -a.x);
-		transform.Rotate((a / circ) * 360, Space.World);
+		movement = new Vector3(movement.z, 0, -movement.x);
+		transform.Rotate((movement / circ) * 360, Space.World);
 		previousPosition = transform.position;
 	}
 }
