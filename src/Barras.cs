@@ -251,10 +251,6 @@ public class Barras : MonoBehaviour {
 		
 	}
 	
-	public Barras() {
-		
-	}
-	
 	/**
 	 *  Variables privadas
 	 */

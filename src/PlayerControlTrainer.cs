@@ -1069,8 +1069,4 @@ public class PlayerControlTrainer : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }
